@@ -43,14 +43,12 @@ public class TargetManager : MonoBehaviour {
 		} else {
 			Transform closest = null;
 			float closestAngle = 180f;
-			foreach (Transform element in targets) {
+			foreach (Transform element in targets.ToArray()) {
 				if (element == null) {
-					// Removing from the list inside its foreach throws once iteration continues.
 					targets.Remove (element);
 				} else {
-					// Compares the angle between the two position vectors measured from the world
-					// origin, not a heading from this object.
-					float otherAngle = Vector3.Angle(transform.position, element.position);
+					// The angle between this object's forward and the direction to the target.
+					float otherAngle = Vector3.Angle(transform.forward, element.position - transform.position);
 					if (otherAngle < closestAngle) {
 						closestAngle = otherAngle;
 						closest = element;
