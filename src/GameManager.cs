@@ -233,8 +233,7 @@ public class GameManager : MonoBehaviour {
 	private void forceUnpause() {
 		forcePaused = false;
 		paused = false;
-		// Unpausing here still sets timeScale to zero.
-		Time.timeScale = 0.0f;
+		Time.timeScale = 1.0f;
 	}
 	
 	private void die() {
