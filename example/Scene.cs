@@ -69,7 +69,7 @@ public static class Scene {
 		footpath.AddComponent<FootpathObjectRiser>().riseAmount = 0.5f;
 		Collider path = footpath.AddComponent<Collider>();
 		path.isTrigger = true;
-		path.radius = 2;
+		path.radius = 2.25f;
 		return game;
 	}
 
