@@ -7,7 +7,7 @@ using UnityEngine;
 public static class Program {
 
 	public static void Main() {
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		UnityEngine.Random.InitState(1);
 		Scene.build();
 		string line;

@@ -37,7 +37,7 @@ namespace UnityEngine {
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			Object copy = Instantiate(original);
-			Transform transform = copy as Transform ?? (copy as GameObject)?.transform ?? ((Component)copy).transform;
+			Transform transform = (copy as GameObject ?? ((Component)copy).gameObject).transform;
 			transform.position = position;
 			transform.rotation = rotation;
 			return copy;

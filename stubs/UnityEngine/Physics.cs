@@ -29,7 +29,7 @@ namespace UnityEngine {
 				float along = Vector3.Dot(offset, direction);
 				float outside = Vector3.Dot(offset, offset) - collider.radius * collider.radius;
 				float reach = along * along - outside;
-				if (!collider.isTrigger && outside > 0 && reach >= 0 && -along - System.MathF.Sqrt(reach) <= distance && along < 0) {
+				if (!collider.isTrigger && outside > 0 && along < 0 && reach >= 0 && -along - System.MathF.Sqrt(reach) <= distance) {
 					hits.Add(new RaycastHit { collider = collider });
 				}
 			}
