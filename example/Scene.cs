@@ -81,9 +81,7 @@ public static class Scene {
 	}
 
 	static GUIText text(string name) {
-		GUIText text = make(name).AddComponent<GUIText>();
-		text.enabled = false;
-		return text;
+		return make(name).AddComponent<GUIText>();
 	}
 
 	static Transform screen(string name) {

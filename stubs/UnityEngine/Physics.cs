@@ -11,7 +11,7 @@ namespace UnityEngine {
 	public class CharacterController : Collider {
 		public void Move(Vector3 motion) {
 			Vector3 moved = transform.position + motion;
-			moved.y = Mathf.Clamp(moved.y, 0, float.MaxValue);
+			moved.y = System.MathF.Max(moved.y, 0);
 			transform.position = moved;
 		}
 	}
