@@ -36,7 +36,7 @@ public class StandardArmamentTraining : MonoBehaviour {
 			Transform bulletInstance = (Transform)Instantiate(bullet, bulletOrigin.position, bulletOrigin.rotation);
 			BulletScript script = bulletInstance.GetComponent<BulletScript>();
 			if (script != null) {
-				if (targets.getNumTargets() > 0) {
+				if (targets.getNumTargets() > 0 && targets.getNarrowestAngleTarget() != null) {
 					Vector3 target = targets.getNarrowestAngleTarget().position;
 					// Aims at the target's position but at the muzzle's height, so the bullet
 					// flies level.

@@ -119,6 +119,13 @@ public class GameTests : SceneTest {
 		run(1);
 		Assert.True(playerSights.getNarrowestAngleTarget() == side.transform);
 		Assert.Equal(1, playerSights.getNumTargets());
+		BadGuyScript other = enemyAt(2, -5);
+		run(1);
+		Object.Destroy(side.gameObject);
+		Object.Destroy(other.gameObject);
+		run(13);
+		run(1, "Fire");
+		near(GameManager.player.GetComponent<StandardArmamentTraining>().bulletOrigin.forward, under("BulletParent").Last().forward);
 	}
 
 	[Fact]
