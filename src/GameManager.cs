@@ -137,6 +137,7 @@ public class GameManager : MonoBehaviour {
 		changeHealth(0);
 		paused = false;
 		forcePaused = false;
+		Time.timeScale = 1.0f;
 		pressAnyKeyText.enabled = false;
 		if (activeCutsceneScreen != null) {
 			Destroy (activeCutsceneScreen.gameObject);

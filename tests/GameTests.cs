@@ -210,9 +210,11 @@ public class GameTests : SceneTest {
 
 	[Fact]
 	public void pauseGameFreezesPlayUntilPressedAgain() {
-		play();
+		run(60);
+		run(1, "PauseGame");
 		Host.axes["Vertical"] = 1;
 		run(1, "Fire");
+		Assert.True(GameManager.player.position.x > 0);
 		run(1, "PauseGame");
 		Transform player = GameManager.player, bullet = under("BulletParent")[0], enemy = under("EnemyParent")[0];
 		var before = (Time.time, player.position, bullet.position, enemy.position);
