@@ -50,7 +50,7 @@ public class BadGuyScript : Shootable {
 			Vector3 moveDirection = Vector3.zero;
 			// Gravity is applied fresh each frame rather than accumulated, so the fall speed stays
 			// constant instead of building up.
-			moveDirection.y -= gravity * Time.deltaTime;
+			moveDirection.y -= gravity;
 			controller.Move(moveDirection * Time.deltaTime);
 			
 			//movement

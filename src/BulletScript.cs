@@ -20,6 +20,7 @@ public class BulletScript : MonoBehaviour {
 			float distance = speed * Time.deltaTime;
 			RaycastHit[] hits;
 			hits = Physics.RaycastAll(transform.position, transform.forward, distance);
+			System.Array.Sort(hits, (first, second) => first.distance.CompareTo(second.distance));
 			foreach (RaycastHit hit in hits) {
 				// The shooter's own collider is skipped so the bullet does not hit whoever fired
 				// it.

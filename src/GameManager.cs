@@ -204,7 +204,7 @@ public class GameManager : MonoBehaviour {
 		if (nextSpawnTime > minSpawnTimer) {
 			// Each spawn divides the gap; for example 8 with a divider of 2 gives 4, 2, 1, and
 			// once the gap reaches minSpawnTimer it stays there.
-			nextSpawnTime = nextSpawnTime / spawnDivider;
+			nextSpawnTime = Mathf.Max(nextSpawnTime / spawnDivider, minSpawnTimer);
 			nextSpawn = Time.time + nextSpawnTime;
 		} else {
 			nextSpawn = Time.time + minSpawnTimer;

@@ -50,7 +50,7 @@ public class PlayerScript : Shootable {
 		
 		moveDirection *= moveSpeed;
         // Gravity is taken off after moveSpeed is applied, so it is not scaled by speed.
-        moveDirection.y -= gravity * Time.deltaTime;
+        moveDirection.y -= gravity;
 		controller.Move(moveDirection * Time.deltaTime);
 		
 		// When both axes are equal, including no input at all, the facing stays as it was.

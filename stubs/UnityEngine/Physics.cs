@@ -18,6 +18,7 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
+		public float distance;
 	}
 
 	public static class Physics {
@@ -30,7 +31,7 @@ namespace UnityEngine {
 				float outside = Vector3.Dot(offset, offset) - collider.radius * collider.radius;
 				float reach = along * along - outside;
 				if (!collider.isTrigger && outside > 0 && along < 0 && reach >= 0 && -along - System.MathF.Sqrt(reach) <= distance) {
-					hits.Add(new RaycastHit { collider = collider });
+					hits.Add(new RaycastHit { collider = collider, distance = -along - System.MathF.Sqrt(reach) });
 				}
 			}
 			return hits.ToArray();
