@@ -11,7 +11,7 @@ namespace UnityEngine {
 	public class CharacterController : Collider {
 		public void Move(Vector3 motion) {
 			Vector3 moved = transform.position + motion;
-			moved.y = System.MathF.Max(moved.y, 0);
+			moved.y = Mathf.Max(moved.y, 0);
 			transform.position = moved;
 		}
 	}
@@ -30,8 +30,9 @@ namespace UnityEngine {
 				float along = Vector3.Dot(offset, direction);
 				float outside = Vector3.Dot(offset, offset) - collider.radius * collider.radius;
 				float reach = along * along - outside;
-				if (!collider.isTrigger && outside > 0 && along < 0 && reach >= 0 && -along - System.MathF.Sqrt(reach) <= distance) {
-					hits.Add(new RaycastHit { collider = collider, distance = -along - System.MathF.Sqrt(reach) });
+				float entry = -along - System.MathF.Sqrt(reach);
+				if (!collider.isTrigger && outside > 0 && along < 0 && reach >= 0 && entry <= distance) {
+					hits.Add(new RaycastHit { collider = collider, distance = entry });
 				}
 			}
 			return hits.ToArray();
