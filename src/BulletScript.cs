@@ -40,9 +40,9 @@ public class BulletScript : MonoBehaviour {
 		// Only the first hit counts; any later hits in the same ray or frame are ignored.
 		if (!used) {
 			used = true;
-			Shootable other2 = other.gameObject.GetComponent<Shootable>();
-			if (other2 != null) {
-				other2.getShot ();
+			Shootable shootable = other.gameObject.GetComponent<Shootable>();
+			if (shootable != null) {
+				shootable.getShot ();
 			}
 			// Objects tagged PhysicsIgnore still take the hit, but the bullet is not destroyed by
 			// them.
