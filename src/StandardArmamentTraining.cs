@@ -44,8 +44,7 @@ public class StandardArmamentTraining : MonoBehaviour {
 				} else {
 					// With nothing to aim at, it aims at a point 10 units ahead of the muzzle,
 					// which gives its forward direction.
-					Vector3 temp = bulletOrigin.TransformPoint(0, 0, 10);
-					script.pointMe (temp);
+					script.pointMe (bulletOrigin.TransformPoint(0, 0, 10));
 				}
 				script.friend = gameObject;
 			}
