@@ -43,10 +43,10 @@ public class PlayerScript : Shootable {
 	void move () {
 		// Axis input is turned into world directions: Vertical moves along X and negated
 		// Horizontal along Z.
-		var x = -Input.GetAxis("Horizontal");
-		var z = Input.GetAxis("Vertical");
+		var horizontal = -Input.GetAxis("Horizontal");
+		var vertical = Input.GetAxis("Vertical");
 		
-		Vector3 moveDirection = new Vector3(z, 0, x);
+		Vector3 moveDirection = new Vector3(vertical, 0, horizontal);
 		
 		moveDirection *= moveSpeed;
         // Gravity is taken off after moveSpeed is applied, so it is not scaled by speed.
@@ -54,12 +54,12 @@ public class PlayerScript : Shootable {
 		controller.Move(moveDirection * Time.deltaTime);
 		
 		// When both axes are equal, including no input at all, the facing stays as it was.
-		if (Mathf.Abs(z) == Mathf.Abs(x)) {
+		if (Mathf.Abs(vertical) == Mathf.Abs(horizontal)) {
 			//staying as we are	
-		} else if (Mathf.Abs(x) > Mathf.Abs(z)) { //we want to face horizontal
-			visibleModel.transform.eulerAngles = new Vector3(0, (x < 0)? 0 : 180, 0);
+		} else if (Mathf.Abs(horizontal) > Mathf.Abs(vertical)) { //we want to face horizontal
+			visibleModel.transform.eulerAngles = new Vector3(0, (horizontal < 0)? 0 : 180, 0);
  		} else {
-			visibleModel.transform.eulerAngles = new Vector3(0, (z < 0)? 90 : 270, 0);
+			visibleModel.transform.eulerAngles = new Vector3(0, (vertical < 0)? 90 : 270, 0);
 		}
 	}
 
