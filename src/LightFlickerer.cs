@@ -49,7 +49,7 @@ public class LightFlickerer : MonoBehaviour {
 		turnedOff = false;
 		turnedOn = true;
 		turningOff = false;
-		turningOff = false; 
+		turningOn = false; 
 	}
 	
 	void Update () {
